@@ -97,28 +97,31 @@ namespace LampHelper
             // The list is cleared before reading, so a failure partway through the sheet leaves
             // only the rows read so far.
             Lights.Clear();
-            XSSFWorkbook workbook = new XSSFWorkbook(excelFile);
-            XSSFSheet sheet0 = (XSSFSheet)workbook.GetSheetAt(0);
-            XSSFRow row = null;
-            // Row 0 is the header, so reading starts at row 1. LastRowNum is zero-based, hence the
-            // +1; a sheet with only a header adds nothing.
-            for (int i = 1; i < sheet0.LastRowNum + 1; i++)
+            // Read-only, so closing the workbook releases the file without writing it back.
+            using (XSSFWorkbook workbook = new XSSFWorkbook(excelFile, true))
             {
-                LightManage light = new LightManage();
-                 row = (XSSFRow)sheet0.GetRow(i);//跳过表头
-                if (row != null)//如果获取到了第index行
+                XSSFSheet sheet0 = (XSSFSheet)workbook.GetSheetAt(0);
+                XSSFRow row = null;
+                // Row 0 is the header, so reading starts at row 1. LastRowNum is zero-based, hence the
+                // +1; a sheet with only a header adds nothing.
+                for (int i = 1; i < sheet0.LastRowNum + 1; i++)
                 {
-                    try
+                    LightManage light = new LightManage();
+                     row = (XSSFRow)sheet0.GetRow(i);//跳过表头
+                    if (row != null)//如果获取到了第index行
                     {
-                        // Cells holds only the cells present in the row, so a row with fewer than
-                        // two cells throws here and stops the whole import.
-                        light.Name = row.Cells[0].ToString();
-                        light.LTag = row.Cells[1].ToString();
-                        Lights.Add(light);
-                    }
-                    catch (Exception ex)
-                    {
-                        throw new Exception("读取信息失败" + ex.Message);
+                        try
+                        {
+                            // Cells holds only the cells present in the row, so a row with fewer than
+                            // two cells throws here and stops the whole import.
+                            light.Name = row.Cells[0].ToString();
+                            light.LTag = row.Cells[1].ToString();
+                            Lights.Add(light);
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new Exception("读取信息失败" + ex.Message);
+                        }
                     }
                 }
             }

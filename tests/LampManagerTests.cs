@@ -63,6 +63,7 @@ public class LampManagerTests
         Import(settings + ".xlsx", new[] { "Name", "Tag" }, new[] { "Run", "Y0" }, new[] { "Fault", "Y1" });
         List<LightManage> lights = new LampManager(settings).LightParmeters;
         Assert.Equal(new[] { "Run:Y0", "Fault:Y1" }, lights.ConvertAll(light => light.Name + ":" + light.LTag));
+        File.Open(settings + ".xlsx", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
     }
 
     [Fact]
