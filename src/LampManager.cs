@@ -94,9 +94,9 @@ namespace LampHelper
             {
                 throw new Exception("格式有误");
             }
-            // The list is cleared before reading, so a failure partway through the sheet leaves
-            // only the rows read so far.
-            Lights.Clear();
+            // The rows are read into a new list, so a failure partway through the sheet leaves
+            // the lamp list as it was.
+            List<LightManage> newLights = new List<LightManage>();
             // Read-only, so closing the workbook releases the file without writing it back.
             using (XSSFWorkbook workbook = new XSSFWorkbook(excelFile, true))
             {
@@ -116,7 +116,7 @@ namespace LampHelper
                             // two cells throws here and stops the whole import.
                             light.Name = row.Cells[0].ToString();
                             light.LTag = row.Cells[1].ToString();
-                            Lights.Add(light);
+                            newLights.Add(light);
                         }
                         catch (Exception ex)
                         {
@@ -125,6 +125,8 @@ namespace LampHelper
                     }
                 }
             }
+            Lights.Clear();
+            Lights.AddRange(newLights);
             // The settings file is written here and again by InPortExcil, so one import saves the
             // same list twice.
             Xml_Serializer.serialize_to_xml(filePath, Lights);

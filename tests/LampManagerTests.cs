@@ -11,6 +11,7 @@ using Xunit;
 public class LampManagerTests
 {
     string settings = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "lamps.xml");
+    LampManager manager;
 
     // InPortExcil opens a modal dialog, so this reads the sheet it would pick.
     void Import(string excelFile, params string[][] rows)
@@ -31,7 +32,7 @@ public class LampManagerTests
         }
         try
         {
-            typeof(LampManager).GetMethod("ReadSettingFromExcel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new LampManager(settings), new object[] { excelFile });
+            typeof(LampManager).GetMethod("ReadSettingFromExcel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager = new LampManager(settings), new object[] { excelFile });
         }
         catch (TargetInvocationException ex)
         {
@@ -64,6 +65,8 @@ public class LampManagerTests
         List<LightManage> lights = new LampManager(settings).LightParmeters;
         Assert.Equal(new[] { "Run:Y0", "Fault:Y1" }, lights.ConvertAll(light => light.Name + ":" + light.LTag));
         File.Open(settings + ".xlsx", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        Assert.ThrowsAny<Exception>(() => Import(settings + ".xlsx", new[] { "Name", "Tag" }, new[] { "Run" }));
+        Assert.Equal(2, manager.LightParmeters.Count);
     }
 
     [Fact]
