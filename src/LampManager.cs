@@ -112,10 +112,10 @@ namespace LampHelper
                     {
                         try
                         {
-                            // Cells holds only the cells present in the row, so a row with fewer than
-                            // two cells throws here and stops the whole import.
-                            light.Name = row.Cells[0].ToString();
-                            light.LTag = row.Cells[1].ToString();
+                            // GetCell gives null for a missing cell, so a row without a cell in
+                            // column A or B throws here and stops the whole import.
+                            light.Name = row.GetCell(0).ToString();
+                            light.LTag = row.GetCell(1).ToString();
                             newLights.Add(light);
                         }
                         catch (Exception ex)
