@@ -72,13 +72,15 @@ namespace LampHelper
         {
             try
             {
-                OpenFileDialog ofd = new OpenFileDialog();
-                ofd.Filter = "Files (*.xlsx)|*.xlsx";
-                DialogResult result = ofd.ShowDialog();
-                if (result == DialogResult.OK)
+                using (OpenFileDialog ofd = new OpenFileDialog())
                 {
-                    ReadSettingFromExcel(ofd.FileName);
-                    Xml_Serializer.serialize_to_xml(filePath, Lights);
+                    ofd.Filter = "Files (*.xlsx)|*.xlsx";
+                    DialogResult result = ofd.ShowDialog();
+                    if (result == DialogResult.OK)
+                    {
+                        ReadSettingFromExcel(ofd.FileName);
+                        Xml_Serializer.serialize_to_xml(filePath, Lights);
+                    }
                 }
             }
             catch (Exception ex)
