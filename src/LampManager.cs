@@ -1,5 +1,6 @@
 using FactoryControlX;
 using SelvoTo.CommonLibs;
+using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using System;
 using System.Collections.Generic;
@@ -102,14 +103,13 @@ namespace LampHelper
             // Read-only, so closing the workbook releases the file without writing it back.
             using (XSSFWorkbook workbook = new XSSFWorkbook(excelFile, true))
             {
-                XSSFSheet sheet0 = (XSSFSheet)workbook.GetSheetAt(0);
-                XSSFRow row = null;
+                ISheet sheet0 = workbook.GetSheetAt(0);
                 // Row 0 is the header, so reading starts at row 1. LastRowNum is zero-based, hence the
                 // +1; a sheet with only a header adds nothing.
                 for (int i = 1; i < sheet0.LastRowNum + 1; i++)
                 {
                     LightManage light = new LightManage();
-                     row = (XSSFRow)sheet0.GetRow(i);//跳过表头
+                    IRow row = sheet0.GetRow(i);//跳过表头
                     if (row != null)//如果获取到了第index行
                     {
                         try
