@@ -43,9 +43,9 @@ namespace LampHelper
             LightManage lightManage = null;
             try
             {
-                 // Returns null when no lamp has this name; with duplicate names, the first match
-                 // wins.
-                 lightManage= Lights.Find(item => item.Name == Name);
+                // Returns null when no lamp has this name; with duplicate names, the first match
+                // wins.
+                lightManage= Lights.Find(item => item.Name == Name);
             }
             catch (Exception ex)
             {
